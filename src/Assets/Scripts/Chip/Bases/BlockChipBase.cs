@@ -1,0 +1,7 @@
+[System.Serializable]
+public class BlockChipBase : ChipBase 
+{
+	public BlockChipBase() {
+		this.ChipType = E_ChipType.Block;
+	}
+}

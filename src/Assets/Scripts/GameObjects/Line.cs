@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Line : BaseMonoBehaviour
+{
+	[SerializeField]
+	private GameObject circlePrefab;
+
+	[SerializeField]
+	private GameObject squarePrefab;
+
+	private GameObject circleItem;
+
+	private GameObject squareItem;
+
+	private List<GameObject> circleItems = new List<GameObject>();
+
+	private List<GameObject> squareItems = new List<GameObject>();
+
+	public void Add(Vector3 position)
+	{
+		circleItem = TrashMan.spawn(circlePrefab);
+		circleItem.transform.parent = base.transform;
+		circleItem.transform.localPosition = position;
+		circleItems.Add(circleItem);
+		if (circleItems.Count <= 1)
+		{
+			return;
+		}
+		Vector3 localPosition = circleItems[circleItems.Count - 2].transform.localPosition;
+		Vector3 end = position;
+		squareItem = TrashMan.spawn(squarePrefab);
+		squareItem.transform.parent = base.transform;
+		Vector3 localPosition2 = Vector3.Lerp(localPosition, end, 0.5f);
+		localPosition2.z = 1f;
+		squareItem.transform.localPosition = localPosition2;
+		Vector3 rhs = localPosition - end;
+		squareItem.transform.Rotate(0f, 0f, (Vector3.Cross(Vector3.right, rhs).z < 0f) ? (0f - Vector3.Angle(Vector3.right, rhs)) : Vector3.Angle(Vector3.right, rhs));
+		rhs = squareItem.transform.localScale;
+		rhs.x = Vector3.Distance(localPosition, end);
+		squareItem.transform.localScale = rhs;
+		squareItems.Add(squareItem);
+	}
+
+	public void RemoveLast()
+	{
+		int index = circleItems.Count - 1;
+		TrashMan.despawn(circleItems[index]);
+		circleItems.RemoveAt(index);
+		index = squareItems.Count - 1;
+		TrashMan.despawn(squareItems[index]);
+		squareItems.RemoveAt(index);
+	}
+
+	public void Clear()
+	{
+		for (int i = 0; i < circleItems.Count; i++)
+		{
+			TrashMan.despawn(circleItems[i]);
+		}
+		for (int j = 0; j < squareItems.Count; j++)
+		{
+			TrashMan.despawn(squareItems[j]);
+		}
+		circleItems.Clear();
+		squareItems.Clear();
+	}
+}

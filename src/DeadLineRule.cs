@@ -1,0 +1,8 @@
+[System.Serializable]
+public class DeadLineRule : LevelRule
+{
+	public DeadLineRule()
+	{
+		RuleType = E_LevelRuleType.DeadLine;
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+ 
+public class UiRotation : BaseMonoBehaviour
+{
+	[SerializeField]
+	private float angle;
+
+	private void Update() {
+		transform.Rotate(0f, 0f, angle);
+	}
+}

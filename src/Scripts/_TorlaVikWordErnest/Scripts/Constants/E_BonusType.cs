@@ -1,0 +1,6 @@
+public enum E_BonusType {
+    Bomb,
+    Row,
+    Firework,
+    Count
+}

@@ -1,0 +1,7 @@
+public enum E_BoostType {
+    Swap,
+    Break,
+    Remove,
+    Find,
+    Count
+}

@@ -1,0 +1,8 @@
+public enum E_ChipStatus {
+    Normal,
+    Select,
+    Target,
+    Removed,
+    Move,
+    Bounce
+}

@@ -1,0 +1,9 @@
+public enum E_ChipType {
+    Letter,
+    Bonus,
+    Block,
+    Anchor,
+    Fixed,
+    Parasite,
+    Count
+}

@@ -1,0 +1,5 @@
+public enum E_LevelAddChipsType {
+    None,
+    Regular,
+    RowStep
+}

@@ -1,0 +1,4 @@
+public enum E_LevelRuleType {
+    Steps,
+    DeadLine
+}

@@ -1,0 +1,5 @@
+public interface SearchMethod {
+
+    void Init(string[] words);
+    int Search(string word);
+}

@@ -1,0 +1,10 @@
+[System.Serializable]
+public class StepsRule : LevelRule
+{
+	public int stepsLimit;
+	
+	public StepsRule()
+	{
+		RuleType = E_LevelRuleType.Steps;
+	}
+}
