@@ -24,6 +24,8 @@ public class MapController : MonoBehaviour
 	
 	[SerializeField] private UiHidden[] uiHiddens;
 	
+	[SerializeField] private GameObject starterPackButtonGameObject;
+	
 	void OnDestroy()
 	{
 		if (getMapFriendsRequest != null)
@@ -40,6 +42,9 @@ public class MapController : MonoBehaviour
 		}
 		
 		mapCanvas.worldCamera = CameraController.currCamera;
+		
+		WindowManager.Instance.GetTopBar().Show(true);
+		starterPackButtonGameObject.SetActive(!Player.IsPurchasedStarterPack);
 		
 		int lastOpenLevelIndex = LevelManager.GetLastOpenLevelIndex();
 		int lastOpenPackIndex = LevelManager.GetPackIndex(lastOpenLevelIndex);
@@ -88,6 +93,51 @@ public class MapController : MonoBehaviour
 		{
 			mapScrollRect.verticalNormalizedPosition = GetScrollPosition(LevelManager.CurrLevelIndex);
 		}
+		
+		if (!Player.IsRateApp && !RateWindow.isShowRateApp && lastOpenLevelIndex > 5)
+		{
+			WindowManager.Instance.GetWindow<RateWindow>().Show();
+		}
+	}
+	
+	public void OnClickShopButton()
+	{
+		AudioManager.Instance.PlaySound(Config.SOUND_CLICK_2);
+		
+		ShopWindow shopWindow = WindowManager.Instance.GetWindow<ShopWindow>();
+		shopWindow.clickCloseButtonEvent += () => shopWindow.Hide();
+		shopWindow.Show();
+	}
+	
+	public void OnClickSpinnerButton()
+	{
+		AudioManager.Instance.PlaySound(Config.SOUND_CLICK_2);
+		
+		SpinnerWindow spinnerWindow = WindowManager.Instance.GetWindow<SpinnerWindow>();
+		spinnerWindow.clickCloseButtonEvent += () => spinnerWindow.Hide();
+		spinnerWindow.Show();
+	}
+	
+	public void OnClickInviteFriendsButton()
+	{
+		AudioManager.Instance.PlaySound(Config.SOUND_CLICK_2);
+		
+		InviteFriendsWindow inviteFriendsWindow = WindowManager.Instance.GetWindow<InviteFriendsWindow>();
+		inviteFriendsWindow.clickCloseButtonEvent += () => inviteFriendsWindow.Hide();
+		inviteFriendsWindow.Show();
+	}
+	
+	public void OnClickStarterPackButton()
+	{
+		AudioManager.Instance.PlaySound(Config.SOUND_CLICK_2);
+		
+		StarterPackWindow starterPackWindow = WindowManager.Instance.GetWindow<StarterPackWindow>();
+		starterPackWindow.clickCloseButtonEvent += () =>
+		{
+			starterPackWindow.Hide();
+			starterPackButtonGameObject.SetActive(!Player.IsPurchasedStarterPack);
+		};
+		starterPackWindow.Show();
 	}
 	
 	private void UpdateFogWar(int lastPackOpenIndex)

@@ -21,7 +21,7 @@ public class UiSteps : MonoBehaviour {
 	}
 
 	public void Restart(LevelRule levelRule) {
-		if(levelRule.RuleType == E_LevelRule.Steps) {
+		if(levelRule.RuleType == E_LevelRuleType.Steps) {
 			StepsRule stepsRule = levelRule as StepsRule;
 			Steps = stepsRule.stepsLimit;
 			text.gameObject.SetActive(true);

@@ -4,9 +4,11 @@ using UnityEngine;
 
 public class Grid : MonoBehaviour
 {
-	public const int CELL_COL = 7;
+	public const int COL_COUNT = 7;
 
-	public const int CELL_ROW = 7;
+	public const int ROW_COUNT = 7;
+
+	public const int SPAWN_COUNT = 1;
 
 	public const float SEPARATOR = 2f;
 

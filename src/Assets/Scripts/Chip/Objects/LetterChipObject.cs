@@ -101,7 +101,7 @@ public class LetterChipObject : ChipObject
 		}
 		set {
 			base.ChipStatus = value;
-			if (ChipStatus == E_ChipStatus.None ||
+			if (ChipStatus == E_ChipStatus.Normal ||
 				ChipStatus == E_ChipStatus.Removed) {
 				spriteRenderer.color = Color.white;
 			}
@@ -111,7 +111,7 @@ public class LetterChipObject : ChipObject
 
 	public override bool CanSelected ()
 	{
-		if (ChipStatus == E_ChipStatus.None &&
+		if (ChipStatus == E_ChipStatus.Normal &&
 			letterChipBase.lockedDegree == 0) {
 			return true;
 		}

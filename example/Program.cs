@@ -1,0 +1,30 @@
+// The start: plays Unity's part for the game's scripts (scene loading, the frame loop, the player's input).
+// dotnet run --project example -- [Start|Map|Game|Editor|Test|Cartoon] [--seed N], then commands on standard input.
+using System;
+using System.IO;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		string scene = "Start";
+		int? seed = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (args[i] == "--seed" && i + 1 < args.Length)
+				seed = int.Parse(args[++i]);
+			else
+				scene = args[i];
+		}
+
+		string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "wordgame");
+		Runner.Setup(Runner.FindAssetsFolder(), dataFolder, seed);
+		if (!Runner.LoadScene(scene, Console.Out))
+			return 1;
+
+		string line;
+		while ((line = Console.ReadLine()) != null)
+			Runner.Execute(line, Console.Out);
+		return 0;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class UiCheckbox : MonoBehaviour {
+	[SerializeField]
+	private GameObject checkGameObject;
+
+	public bool IsChecked {
+		get {
+			return checkGameObject.activeSelf;
+		}
+		set {
+			checkGameObject.SetActive(value);
+		}
+	}
+}

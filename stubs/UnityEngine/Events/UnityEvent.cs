@@ -1,0 +1,87 @@
+// Stand-in for Unity's UnityEngine.Events.UnityEvent: runtime listeners (delegates, not copied by Instantiate) and
+// persistent calls (serialized data: target, method name, arguments; Instantiate copies them and remaps the target).
+// Host hook: AddPersistentListener(target, method, args) is what a scene file's wired call would be.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction();
+
+	[Serializable]
+	public class PersistentCall
+	{
+		public Object target;
+		public string methodName;
+		public object[] arguments;
+	}
+
+	[Serializable]
+	public class UnityEvent
+	{
+		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+		[NonSerialized] private List<UnityAction> m_RuntimeCalls;
+
+		private List<UnityAction> RuntimeCalls
+		{
+			get { return m_RuntimeCalls ?? (m_RuntimeCalls = new List<UnityAction>()); }
+		}
+
+		public void AddListener(UnityAction call)
+		{
+			RuntimeCalls.Add(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			RuntimeCalls.Remove(call);
+		}
+
+		public void RemoveAllListeners()
+		{
+			RuntimeCalls.Clear();
+		}
+
+		public void AddPersistentListener(Object target, string method, params object[] args)
+		{
+			m_PersistentCalls.Add(new PersistentCall { target = target, methodName = method, arguments = args ?? new object[0] });
+		}
+
+		public void Invoke()
+		{
+			foreach (PersistentCall call in m_PersistentCalls.ToArray())
+			{
+				if (call.target == null)
+					continue;
+				MethodInfo method = FindMethod(call.target.GetType(), call.methodName, call.arguments.Length);
+				if (method == null)
+					throw new MissingMethodException(call.target.GetType().Name, call.methodName);
+				try
+				{
+					method.Invoke(call.target, call.arguments);
+				}
+				catch (TargetInvocationException e)
+				{
+					ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				}
+			}
+			foreach (UnityAction call in RuntimeCalls.ToArray())
+				call();
+		}
+
+		private static MethodInfo FindMethod(Type type, string name, int argumentCount)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (method.Name == name && method.GetParameters().Length == argumentCount)
+						return method;
+				}
+			}
+			return null;
+		}
+	}
+}
