@@ -65,7 +65,7 @@ public static class MapScenes
 		UiHidden[] uiHiddens = new UiHidden[hiddenWords.Length];
 		for (int i = 0; i < hiddenWords.Length; i++)
 		{
-			GameObject go = Kit.Ui("Hidden_" + hiddenWords[i], packs[i % packs.Length], 150f, 400f + 1500f * i);
+			GameObject go = Kit.Ui("Hidden_" + hiddenWords[i], packs[0], 150f, 400f + 500f * i);
 			uiHiddens[i] = go.AddComponent<UiHidden>();
 			uiHiddens[i].word = hiddenWords[i];
 			Kit.Text("HiddenWord_" + hiddenWords[i], go, hiddenWords[i].ToUpper());
