@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Application, RuntimePlatform, Time, Debug and the attributes the game uses
-// (SerializeField, ContextMenu).
+// (SerializeField, ContextMenu). The host may set platform (Host.Reset sets it back to LinuxPlayer).
 using System;
 using System.IO;
 
@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		public static string version { get { return "1.0"; } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
 		public static bool isEditor { get { return false; } }
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 			PlayerPrefs.ClearCache();
 			Screen.width = 540;
 			Screen.height = 960;
+			Application.platform = RuntimePlatform.LinuxPlayer;
 			Debug.developerConsoleVisible = false;
 			HostGui.Reset();
 			Errors.Clear();
