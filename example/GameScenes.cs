@@ -216,7 +216,7 @@ public static class GameScenes
 		Kit.Set(tutorialController, "pointer", pointer);
 		Kit.Set(tutorialController, "uiTutorialButton", uiTutorialButton);
 
-		Windows.Manager(canvas, pauseWindow, winWindow, lossWindow, stepsWindow, rowsWindow, Windows.Man(canvas),
+		Windows.Manager(canvas, true, pauseWindow, winWindow, lossWindow, stepsWindow, rowsWindow, Windows.Man(canvas),
 			Windows.Message(canvas), Windows.Shop(canvas), Windows.Energy(canvas), Windows.Error(canvas), Windows.Loading(canvas),
 			Windows.Settings(canvas));
 	}
@@ -227,6 +227,6 @@ public static class GameScenes
 		GameObject canvas = Kit.Canvas("Canvas", camera);
 		TestInterface testInterface = Kit.Go("TestInterface").AddComponent<TestInterface>();
 		Kit.Set(testInterface, "gameController", Board(testInterface, null));
-		Windows.Manager(canvas, Windows.Message(canvas), Windows.Error(canvas), Windows.Loading(canvas));
+		Windows.Manager(canvas, false, Windows.Message(canvas), Windows.Error(canvas), Windows.Loading(canvas));
 	}
 }

@@ -17,7 +17,7 @@ public static class MapScenes
 		StartController startController = Kit.Go("StartController").AddComponent<StartController>();
 		Kit.Button("VkButton", canvas, startController, "OnClickVkButton");
 		Kit.Button("GuestButton", canvas, startController, "OnClickGuestButton");
-		Windows.Manager(canvas, Windows.Loading(canvas), Windows.Error(canvas), Windows.Message(canvas), Windows.Settings(canvas));
+		Windows.Manager(canvas, false, Windows.Loading(canvas), Windows.Error(canvas), Windows.Message(canvas));
 	}
 
 	// The levels that ship: the level files under Resources.
@@ -100,7 +100,7 @@ public static class MapScenes
 		Kit.Button("InviteFriendsButton", buttons, mapController, "OnClickInviteFriendsButton");
 		Kit.Set(mapController, "starterPackButtonGameObject", Kit.Button("StarterPackButton", buttons, mapController, "OnClickStarterPackButton").gameObject);
 
-		Windows.Manager(canvas, Windows.Level(canvas), Windows.Shop(canvas), Windows.Spinner(canvas), Windows.InviteFriends(canvas),
+		Windows.Manager(canvas, true, Windows.Level(canvas), Windows.Shop(canvas), Windows.Spinner(canvas), Windows.InviteFriends(canvas),
 			Windows.StarterPack(canvas), Windows.Rate(canvas), Windows.Energy(canvas), Windows.Settings(canvas),
 			Windows.Message(canvas), Windows.Error(canvas), Windows.Loading(canvas));
 	}
@@ -120,6 +120,6 @@ public static class MapScenes
 		Kit.Set(cartoonController, "cartoonGameObjects", cartoons);
 		Kit.Set(cartoonController, "cartoonTimes", new[] { 8f, 8f, 8f, 8f });
 		Kit.Button("SkipButton", canvas, cartoonController, "OnClickSkipButton");
-		Windows.Manager(canvas);
+		Windows.Manager(canvas, false);
 	}
 }

@@ -156,9 +156,31 @@ public static class Runner
 		return Host.FindAll<EventSystem>().Any(e => e.gameObject.activeInHierarchy && !e.enabled);
 	}
 
+	// A button the pointer can reach: while a window is open, only the window's own buttons and the top bar's;
+	// nothing while the preloader covers the screen.
+	static List<Button> ReachableButtons()
+	{
+		List<Button> buttons = Host.FindAll<Button>().Where(b => b.gameObject.activeInHierarchy).ToList();
+		if (Host.FindAll<UiPreloader>().Any(p => p.gameObject.activeInHierarchy))
+			return new List<Button>();
+		List<Transform> open = Host.FindAll<Window>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.transform).ToList();
+		if (open.Count == 0)
+			return buttons;
+		open.AddRange(Host.FindAll<UiTopBar>().Select(t => t.transform));
+		return buttons.Where(b => open.Any(w => Under(b.transform, w))).ToList();
+	}
+
+	static bool Under(Transform transform, Transform root)
+	{
+		for (; transform != null; transform = transform.parent)
+			if (transform == root)
+				return true;
+		return false;
+	}
+
 	static void Click(string name, TextWriter output)
 	{
-		Button button = Host.FindAll<Button>().LastOrDefault(b => b.name == name && b.gameObject.activeInHierarchy);
+		Button button = ReachableButtons().LastOrDefault(b => b.name == name);
 		if (button == null)
 			output.WriteLine("no button " + name);
 		else if (!button.interactable || InputBlocked())
@@ -206,7 +228,7 @@ public static class Runner
 	{
 		output.WriteLine("scene: " + Host.CurrentScene);
 		output.WriteLine("windows: " + string.Join(", ", Host.FindAll<Window>().Where(w => w.gameObject.activeInHierarchy).Select(w => w.GetType().Name)));
-		output.WriteLine("buttons: " + string.Join(", ", Host.FindAll<Button>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.interactable ? b.name : b.name + " (off)").Distinct()));
+		output.WriteLine("buttons: " + string.Join(", ", ReachableButtons().Select(b => b.interactable ? b.name : b.name + " (off)").Distinct()));
 		output.WriteLine("texts:");
 		foreach (Text text in Host.FindAll<Text>())
 		{

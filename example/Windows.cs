@@ -354,12 +354,13 @@ public static class Windows
 	}
 
 	// The scene's WindowManager with its windows, preloader and top bar.
-	public static WindowManager Manager(GameObject canvas, params Window[] windows)
+	public static WindowManager Manager(GameObject canvas, bool topBar, params Window[] windows)
 	{
 		WindowManager manager = Kit.Go("WindowManager").AddComponent<WindowManager>();
 		Kit.Set(manager, "windows", windows);
 		Kit.Set(manager, "uiPreloader", Preloader(canvas));
-		Kit.Set(manager, "uiTopBar", TopBar(canvas));
+		if (topBar)
+			Kit.Set(manager, "uiTopBar", TopBar(canvas));
 		return manager;
 	}
 }

@@ -44,8 +44,8 @@ public class TutorialTests : GameTest
 		Type("wait 3");
 		string screen = Show();
 		Assert.Contains("бустер “Заменить”", screen);
-		Assert.Contains("BoostSwap, BoostBreak (off), BoostRemove (off), BoostFind (off)", screen);
 		Type("wait 3");
+		Assert.Contains("BoostSwap, BoostBreak (off), BoostRemove (off), BoostFind (off)", Show());
 		Pointer pointer = Host.FindAll<Pointer>()[0];
 		Assert.True(pointer.gameObject.activeSelf);
 		Assert.Equal(-194f, pointer.transform.position.x);
