@@ -17,7 +17,7 @@ public static class Program
 				scene = args[i];
 		}
 
-		string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "wordgame");
+		string dataFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "wordgame");
 		Runner.Setup(Runner.FindAssetsFolder(), dataFolder, seed);
 		if (!Runner.LoadScene(scene, Console.Out))
 			return 1;
