@@ -32,6 +32,7 @@ public class RulesTests : GameTest
 		Assert.Contains("Score: 0", Show());
 		Type("drag 0,2 1,2 2,2", "wait 2", "drag 0,0 1,0 2,0 3,0", "wait 2");
 		Assert.Contains("Score: 25", Show());
+		Type("gui Editor"); // the editor keeps the played level for its return
 	}
 
 	[Fact]
@@ -47,6 +48,7 @@ public class RulesTests : GameTest
 		string screen = Show();
 		Assert.Contains("GAME WIN", screen);
 		Assert.Contains("Score: 9", screen);
+		Type("gui Editor");
 		Assert.Equal(2, LevelManager.GetLevelStars(9));
 		Assert.Equal(16, LevelManager.GetLevelBestScore(9));
 		Assert.False(LevelManager.GetLevelIsSync(9));
