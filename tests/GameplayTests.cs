@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,7 +9,7 @@ public class GameplayTests : GameTest
 
 	static readonly int[] Stars = { 10, 20, 30 };
 
-	// The board row by row from `show`; a cell as printed, its mark trimmed away only if it is a blank.
+	// A board cell as `show` prints it: a letter with its mark, or a chip's symbol.
 	static string At(string screen, int col, int row)
 	{
 		string[] lines = screen.Substring(screen.IndexOf("board:")).Split('\n');
@@ -28,11 +27,13 @@ public class GameplayTests : GameTest
 		return Play("Game", "wait 2");
 	}
 
-	[Fact]
-	public void AWordOfAdjacentLettersScoresGoesAndIsRefilled()
+	[Theory]
+	[InlineData(E_LevelAddChipsType.Regular, 0)]
+	[InlineData(E_LevelAddChipsType.None, 3)] // no new letters
+	public void AWordOfAdjacentLettersScoresGoesAndIsRefilled(E_LevelAddChipsType add, int holes)
 	{
-		Game(7, Boards.Steps(5), new ChipsRemoveTask { chipsLimit = 10 }, R, R, R, R, "? ? ? ? ? ? ?", "? о ? ? ? ? ?", "к ? т ? ? ? ?");
-		Type("drag 0,0 1,1");
+		Game(7, Boards.Steps(5, add), new ChipsRemoveTask { chipsLimit = 10 }, R, R, R, R, R, "? о ? ? ? ? ?", "к ? т ? ? ? ?");
+		Type("drag 0,0 1,1"); // "ко": no word
 		string screen = Show();
 		Assert.Contains("ScoreCount: 0", screen);
 		Assert.Contains("StepsCount: 5", screen);
@@ -43,7 +44,7 @@ public class GameplayTests : GameTest
 		Assert.Contains("ScoreCount: 9", screen);
 		Assert.Contains("StepsCount: 4", screen);
 		Assert.Contains("Убери 7 фишек", screen);
-		Assert.DoesNotContain(".", string.Join("", Board(screen).Split('\n').Skip(2)));
+		Assert.Equal(holes, string.Join("", Board(screen).Split('\n').Skip(2)).Count(c => c == '.'));
 	}
 
 	[Theory]
@@ -248,6 +249,19 @@ public class GameplayTests : GameTest
 
 		Type("click BoostRemove", "wait 1");
 		Assert.Contains("windows: ShopWindow", Show());
+	}
+
+	[Theory]
+	[InlineData("X", "BoostRemoveCount: 1", "Убери 30 фишек")] // a fixed chip can't be removed
+	[InlineData("а^3", "BoostRemoveCount: 0", "Убери 29 фишек")] // all its chains at once
+	[InlineData("@", "BoostRemoveCount: 0", "Убери 21 фишек")] // a bonus fires
+	public void RemoveTakesAnyChipButAFixedOne(string chip, string count, string task)
+	{
+		Game(27, Boards.Steps(9), new ChipsRemoveTask { chipsLimit = 30 }, R, R, R, "? ? ? " + chip + " ? ? ?", R, R, R);
+		Type("click BoostRemove", "tap 3,3", "wait 3");
+		string screen = Show();
+		Assert.Contains(count, screen);
+		Assert.Contains(task, screen);
 	}
 
 	[Theory]
