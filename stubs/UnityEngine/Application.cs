@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
-		public static bool isEditor { get { return false; } }
 
 		public static void OpenURL(string url) { Host.Output.WriteLine("URL: " + url); }
 	}
@@ -39,7 +38,6 @@ namespace UnityEngine
 
 		public static float time { get { return (float)Engine.Now; } }
 
-		public static int frameCount { get { return Engine.FrameIndex; } }
 	}
 
 	public static class Debug

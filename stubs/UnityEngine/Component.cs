@@ -67,6 +67,5 @@ namespace UnityEngine
 
 		public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -87,7 +87,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return s_MousePosition; } }
 
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
 
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
 

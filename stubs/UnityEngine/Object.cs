@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value; }
 
-		public int GetInstanceID() { return m_InstanceID; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
@@ -51,7 +50,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.Destroy(obj, t); }
 
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj, true); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -92,19 +92,11 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static void DeleteKey(string key)
 		{
 			if (Values.Remove(key)) {
 				Write();
 			}
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Write();
 		}
 
 		public static void Save() { Write(); }

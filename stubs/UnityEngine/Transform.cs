@@ -15,7 +15,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = Valid(value); } }
 
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
@@ -51,9 +50,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount { get { return m_Children.Count; } }
 
-		public Transform GetChild(int index) { return m_Children[index]; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -156,8 +153,6 @@ namespace UnityEngine
 		}
 
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
 		public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
 	}

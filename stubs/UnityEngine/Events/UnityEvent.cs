@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Events.UnityEvent: runtime listeners (delegates, not copied by Instantiate) and
-// persistent calls (serialized data: target, method name, arguments; Instantiate copies them and remaps the target).
+// Stand-in for Unity's UnityEngine.Events.UnityEvent: persistent calls (serialized data: target, method name,
+// arguments; Instantiate copies them and remaps the target).
 // Host hook: AddPersistentListener(target, method, args) is what a scene file's wired call would be.
 using System;
 using System.Collections.Generic;
@@ -8,8 +8,6 @@ using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
 	[Serializable]
 	public class PersistentCall
 	{
@@ -22,27 +20,6 @@ namespace UnityEngine.Events
 	public class UnityEvent
 	{
 		[SerializeField] private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
-		[NonSerialized] private List<UnityAction> m_RuntimeCalls;
-
-		private List<UnityAction> RuntimeCalls
-		{
-			get { return m_RuntimeCalls ?? (m_RuntimeCalls = new List<UnityAction>()); }
-		}
-
-		public void AddListener(UnityAction call)
-		{
-			RuntimeCalls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call)
-		{
-			RuntimeCalls.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			RuntimeCalls.Clear();
-		}
 
 		public void AddPersistentListener(Object target, string method, params object[] args)
 		{
@@ -67,8 +44,6 @@ namespace UnityEngine.Events
 					ExceptionDispatchInfo.Capture(e.InnerException).Throw();
 				}
 			}
-			foreach (UnityAction call in RuntimeCalls.ToArray())
-				call();
 		}
 
 		private static MethodInfo FindMethod(Type type, string name, int argumentCount)
