@@ -1,5 +1,4 @@
 // The Start, Map and Cartoon scenes, as the scene files hold them.
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,7 +6,8 @@ using UnityEngine.UI;
 public static class MapScenes
 {
 	const float MAP_HEIGHT = 10000f;
-	const int PACK_LEVELS = 28;
+	// Where each pack of the map begins and ends: the fog's edges in MapController.
+	static readonly float[] PACK_EDGES = { 0f, 3415f, 7501f, MAP_HEIGHT };
 
 	public static void StartScene()
 	{
@@ -18,16 +18,6 @@ public static class MapScenes
 		Kit.Button("VkButton", canvas, startController, "OnClickVkButton");
 		Kit.Button("GuestButton", canvas, startController, "OnClickGuestButton");
 		Windows.Manager(canvas, false, Windows.Loading(canvas), Windows.Error(canvas), Windows.Message(canvas));
-	}
-
-	// The levels that ship: the level files under Resources.
-	public static int[] ShippedLevels()
-	{
-		string folder = Path.Combine(Application.dataPath, "Resources", "Levels");
-		if (!Directory.Exists(folder))
-			return new int[0];
-		return Directory.GetFiles(folder, "*.bytes").Select(f => Path.GetFileNameWithoutExtension(f))
-			.Where(n => n.All(char.IsDigit)).Select(int.Parse).OrderBy(i => i).ToArray();
 	}
 
 	public static void MapScene()
@@ -45,13 +35,13 @@ public static class MapScenes
 		for (int i = 0; i < packs.Length; i++)
 			packs[i] = Kit.Ui("Pack" + (i + 1), content, 0f, 0f, 540f, MAP_HEIGHT);
 
-		int[] levels = ShippedLevels();
-		MapLevel[] mapLevels = new MapLevel[levels.Length];
-		for (int i = 0; i < levels.Length; i++)
+		MapLevel[] mapLevels = new MapLevel[LevelManager.LEVEL_COUNT];
+		for (int i = 0; i < mapLevels.Length; i++)
 		{
-			int index = levels[i];
-			GameObject pack = packs[Mathf.Min((index - 1) / PACK_LEVELS, packs.Length - 1)];
-			GameObject go = Kit.Ui("MapLevel" + index, pack, (index % 2 == 0 ? 80f : -80f), 200f + 130f * (index - 1));
+			int index = i + 1;
+			int packIndex = i / LevelManager.PACK_LEVEL_COUNT;
+			float step = (PACK_EDGES[packIndex + 1] - PACK_EDGES[packIndex]) / LevelManager.PACK_LEVEL_COUNT;
+			GameObject go = Kit.Ui("MapLevel" + index, packs[packIndex], (index % 2 == 0 ? 80f : -80f), PACK_EDGES[packIndex] + step * (i % LevelManager.PACK_LEVEL_COUNT + 0.5f));
 			MapLevel mapLevel = go.AddComponent<MapLevel>();
 			Kit.Set(mapLevel, "levelIndex", index);
 			Kit.Set(mapLevel, "numberText", Kit.Text("Level" + index + "Number", go));

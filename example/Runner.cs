@@ -235,6 +235,10 @@ public static class Runner
 			if (text.gameObject.activeInHierarchy && text.enabled && !string.IsNullOrEmpty(text.text))
 				output.WriteLine("  " + text.name + ": " + Plain(text.text));
 		}
+		string[] photos = Host.FindAll<RawImage>().Where(r => r.gameObject.activeInHierarchy && r.texture != null)
+			.Select(r => r.transform.parent.name.Replace("(Clone)", string.Empty)).ToArray();
+		if (photos.Length > 0)
+			output.WriteLine("photos: " + string.Join(", ", photos));
 		if (HostGui.LastFrame.Count > 0)
 		{
 			output.WriteLine("gui:");

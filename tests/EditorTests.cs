@@ -22,7 +22,7 @@ public class EditorTests : GameTest
 		Assert.Contains("  Р5 Т^ *  .  X  %  . \n", saved.Replace("\r", ""));
 
 		Type("gui New");
-		Assert.Contains("[TextField] Level #: = 10", Show());
+		Assert.Contains("[TextField] Level #: = 85", Show());
 		Type("gui 9");
 		Assert.Equal(saved, Show());
 

@@ -102,8 +102,7 @@ public class MetaTests : GameTest
 		Assert.True(LevelManager.GetLevelIsOpen(4));
 	}
 
-	// The fog covers the packs not reached, the ship changes after level 55, the map scrolls to the current level
-	// (the map holds the shipped levels 1-6).
+	// The fog covers the packs not reached, the ship changes after level 55, the map scrolls to the current level.
 	[Theory]
 	[InlineData(1, 1, 6585f, "Ship")]
 	[InlineData(28, 1, 6585f, "Ship")]
@@ -128,7 +127,7 @@ public class MetaTests : GameTest
 		float scroll = Host.FindAll<ScrollRect>()[0].verticalNormalizedPosition;
 		Assert.Equal(lastOpen > 1, scroll > 0);
 		float bottom = scroll * (10000f - 960f);
-		float levelY = ((RectTransform)Obj("MapLevel" + Math.Min(lastOpen, 6)).transform).anchoredPosition.y;
+		float levelY = ((RectTransform)Obj("MapLevel" + lastOpen).transform).anchoredPosition.y;
 		Assert.InRange(levelY, bottom, bottom + 960f);
 	}
 

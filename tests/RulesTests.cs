@@ -30,7 +30,7 @@ public class RulesTests : GameTest
 	}
 
 	[Fact]
-	public void LogoutWipesThePlayerAndTheLevels()
+	public void LogoutWipesThePlayerTheLevelsAndTheHiddenWords()
 	{
 		Play("Start", "click VkButton", "wait 2");
 		Player.Coins = 500;
@@ -41,6 +41,8 @@ public class RulesTests : GameTest
 		Player.IsPurchasedStarterPack = true;
 		LevelManager.SetLevelIsOpen(85, true);
 		LevelManager.SetLevelStars(84, 3);
+		HiddenManager.Instance.SetStatus("остров", true);
+		HiddenManager.Instance.foundWords.Add("якорь");
 		Type("click SettingsButton", "wait 1", "click LogoutButton", "wait 1", "click OkButton", "wait 2");
 		Assert.Contains("VkButton", Show());
 		Assert.Equal(0, Player.Id);
@@ -53,5 +55,7 @@ public class RulesTests : GameTest
 		Assert.False(LevelManager.GetLevelIsOpen(85));
 		Assert.Equal(0, LevelManager.GetLevelStars(84));
 		Assert.Equal(1, LevelManager.GetLastOpenLevelIndex());
+		Assert.False(HiddenManager.Instance.GetStatus("остров"));
+		Assert.Empty(HiddenManager.Instance.foundWords);
 	}
 }

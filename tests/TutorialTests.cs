@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -74,6 +75,33 @@ public class TutorialTests : GameTest
 		Assert.Contains("WinWindow", Show());
 		Assert.True(LevelManager.GetLevelStars(index) > 0);
 		Assert.True(LevelManager.GetLevelIsOpen(index + 1));
+	}
+
+	// The booster tutorials of the shipped levels 21, 22 and 26: the guide gives Find, Remove or Break, the hand's
+	// button uses it on the level's own board (САМОЛЕТ found, the box over the key removed, a chain of each lock
+	// broken), and the booster stays open with the player's own one left.
+	[Theory]
+	[InlineData(21, 0, "BoostSwap, BoostBreak (off), BoostRemove (off), BoostFind,")]
+	[InlineData(22, 0, "BoostSwap, BoostBreak (off), BoostRemove, BoostFind,")]
+	[InlineData(26, 6, "BoostSwap, BoostBreak, BoostRemove, BoostFind,")]
+	public void BoosterTutorialUsesTheGivenBoosterOnTheShippedLevel(int index, int wait, string boosts)
+	{
+		OpenLevel(index);
+		Type("wait 6", "click TutorialButton", "wait 4", "click TutorialButton", "wait " + (3 + wait));
+		string screen = Show();
+		Assert.Contains("Теперь", screen);
+		if (index == 21)
+			Assert.Contains("WordText: САМОЛЕТ", screen);
+		if (index == 22)
+		{
+			Assert.Equal("&", Cell(screen, 3, 5));
+			Assert.NotEqual("#", Cell(screen, 3, 4));
+		}
+		if (index == 26)
+			Assert.Equal(new[] { "^", "~", "" }, new[] { Cell(screen, 1, 5), Cell(screen, 2, 3), Cell(screen, 1, 1) }.Select(c => c.Substring(1)));
+		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Player.BoostSwap, Player.BoostBreak, Player.BoostRemove, Player.BoostFind });
+		Type("wait 4");
+		Assert.Contains(boosts, Show());
 	}
 
 	[Fact]

@@ -77,6 +77,9 @@ public class NetworkController : MonoBehaviour
 
 		Player.Wipe();
 		LevelManager.Wipe();
+		HiddenManager.Instance.foundWords.Clear();
+		foreach (string word in HiddenManager.Instance.words)
+			HiddenManager.Instance.SetStatus(word, false);
 
 		PlayerPrefs.Save();
 
