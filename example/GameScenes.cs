@@ -225,6 +225,7 @@ public static class GameScenes
 	{
 		Camera camera = Kit.Camera();
 		GameObject canvas = Kit.Canvas("Canvas", camera);
+		Kit.EventSystem();
 		TestInterface testInterface = Kit.Go("TestInterface").AddComponent<TestInterface>();
 		Kit.Set(testInterface, "gameController", Board(testInterface, null));
 		Windows.Manager(canvas, false, Windows.Message(canvas), Windows.Error(canvas), Windows.Loading(canvas));

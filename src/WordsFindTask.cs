@@ -13,7 +13,7 @@ public class WordsFindTask : LevelTask
 	
 	public override bool IsComplete()
 	{
-		if (isWordFinds == null)
+		if (isWordFinds == null || isWordFinds.Length != words.Length)
 			Reset();
 		
 		bool b = true;

@@ -12,7 +12,8 @@ public class EditorTests : GameTest
 	[Fact]
 	public void EditorMakesSavesLoadsPlaysUploadsAndDownloadsALevel()
 	{
-		Play("Editor", "type Level #: 9", "type Score 1 star: 10", "type Score 3 star: 30", "type Steps limit: 12",
+		// a cleared number field reads as 0 and keeps the panel drawn
+		Play("Editor", "type Level #:", "type Level #: 9", "type Score 1 star: 10", "type Score 3 star: 30", "type Steps limit: 12",
 			"gui None", "gui Regular", "gui Chips remove", "gui Words find", "type Words find дом", "gui Add word", "type - лодка",
 			"gui р", "tap 0,0", "gui ∧³", "tap 0,0", "tap 0,0", "key т", "tap 1,0", "gui ☒", "tap 1,0", "gui B", "gui Firework",
 			"tap 2,0", "key AnchorChip", "tap 3,6", "key FixedChip", "tap 4,0", "key ParasideChip", "tap 5,0", "gui Save");

@@ -279,12 +279,27 @@ public class GameplayTests : GameTest
 		{
 			Assert.Contains("Message: " + message, screen);
 			Type("click " + button, "wait 2");
-			screen = Show();
 		}
+		screen = Type("drag 4,4 5,4", "show"); // a swipe that makes no word shows the found word again
 		Assert.DoesNotContain("MessageWindow", screen);
 		Assert.DoesNotContain("BoostFindDescriptionText", screen);
 		Assert.Contains(result, screen);
 		if (result.StartsWith("WordText"))
 			Assert.Contains("BoostFindCount: 0", screen);
+		else
+			Assert.DoesNotContain("WordText", screen);
+	}
+
+	[Fact]
+	public void RestartForgetsTheWordFindShowed()
+	{
+		const string B = "ъ ъ ъ ъ ъ ъ ъ";
+		Game(27, Boards.Steps(9, E_LevelAddChipsType.None), new ChipsRemoveTask { chipsLimit = 30 }, B, B, B, B, B, "к ъ ъ ъ ъ ъ ъ", "# о т ъ ъ ъ ъ");
+		Type("click BoostRemove", "tap 0,0", "wait 3", "click BoostFind", "tap 3,3", "wait 1", "click OkButton", "wait 2");
+		Assert.Contains("WordText: ТОК", Show());
+		Type("click PauseButton", "wait 1", "click RestartButton", "wait 1", "click OkButton", "wait 2", "drag 1,0 2,0", "wait 1");
+		string screen = Show();
+		Assert.Equal("#", At(screen, 0, 0));
+		Assert.DoesNotContain("WordText", screen);
 	}
 }

@@ -72,11 +72,22 @@ public class PartsTests : GameTest
 	{
 		Play("Map", "click Level1", "wait 1", "click ShopButton", "wait 1");
 		Assert.Equal("windows: ShopWindow", Windows());
+		Texture background = Host.FindAll<ShopWindow>().Single().GetComponentInChildren<Image>().material.mainTexture;
+		Assert.True(background is RenderTexture && background != null);
 		Type("click CloseButton", "wait 1");
 		Assert.Equal("windows: LevelWindow", Windows());
+		Assert.True(background == null); // the closed window's background render texture is destroyed
 		Type("click CloseButton", "wait 1");
 		Assert.Equal("windows:", Windows());
 		Assert.Equal(-1, CameraController.currCamera.cullingMask);
+	}
+
+	[Fact]
+	public void TextureScalerLeavesNoRenderTargetSet()
+	{
+		Texture2D scaled = TextureScaler.scaled(new Texture2D(64, 64), 32, 16);
+		Assert.Equal(32, scaled.width);
+		Assert.Null(RenderTexture.active);
 	}
 
 	[Fact]

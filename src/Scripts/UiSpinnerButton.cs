@@ -47,7 +47,7 @@ public class UiSpinnerButton : MonoBehaviour {
 					if(timeSpan.Hours > 0) {
 						timerText.text = string.Format("{0}ч {1}м", timeSpan.Hours, timeSpan.Minutes);
 					} else {
-						timerText.text = string.Format("{0}:{1}", timeSpan.Minutes, timeSpan.Seconds);
+						timerText.text = string.Format("{0}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
 					}
 				} else {
 					Player.AddTickets(1);

@@ -102,7 +102,7 @@ public class UiTopBar : BaseMonoBehaviour {
 					} else if(timeSpan.Hours > 0) {
 						uiEnergy.SetTimer(string.Format("{0}ч {1}м", timeSpan.Hours, timeSpan.Minutes));
 					} else {
-						uiEnergy.SetTimer(string.Format("{0}:{1}", timeSpan.Minutes, timeSpan.Seconds));
+						uiEnergy.SetTimer(string.Format("{0}:{1:00}", timeSpan.Minutes, timeSpan.Seconds));
 					}
 				} else {
 					Player.IsEnergyInfinity = false;

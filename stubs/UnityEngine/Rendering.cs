@@ -70,6 +70,8 @@ namespace UnityEngine
 
 	public sealed class RenderTexture : Texture
 	{
+		public static RenderTexture active { get; set; }
+
 		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.ARGB32)
 		{
 		}
@@ -138,6 +140,7 @@ namespace UnityEngine
 	{
 		public static void SetRenderTarget(RenderTexture rt)
 		{
+			RenderTexture.active = rt;
 		}
 
 		public static void DrawTexture(Rect screenRect, Texture texture)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.WWW (a yield instruction: text, bytes, texture, error, isDone) and WWWForm (AddField).
+// Stand-in for Unity's UnityEngine.WWW (a yield instruction: text, bytes, texture, error, isDone, Dispose) and WWWForm (AddField).
 // The request goes through UnityEngine.Networking.WebServers when constructed and is answered at once.
 using System.Collections.Generic;
 using System.Text;
@@ -40,6 +40,11 @@ namespace UnityEngine
 		public override bool keepWaiting
 		{
 			get { return !isDone; }
+		}
+
+		public void Dispose()
+		{
+			bytes = null;
 		}
 	}
 

@@ -178,7 +178,7 @@ public class EditorController : MonoBehaviour
 			return null;
 
 		Hashtable response = JSON.JsonDecode(request.downloadHandler.text) as Hashtable;
-		if ((int)response["code"] != 0)
+		if (response == null || (int)response["code"] != 0)
 			return null;
 
 		return response["data"] as Hashtable;

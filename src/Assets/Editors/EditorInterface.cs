@@ -89,6 +89,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		levelRuleComboBox.changeDelegate -= ChangeLevelRule;
 		levelTaskComboBox.changeDelegate -= ChangeLevelTask;
+		levelAddChipsComboBox.changeDelegate -= ChangeAddChipsType;
 		chipTabBar.changeDelegate -= ChangeChip;
 		letterTabBar.changeDelegate -= ChangeLetter;
 	}
@@ -237,7 +238,7 @@ public class EditorInterface : MonoBehaviour
 
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Level #: ", GUILayout.Width(100));
-		level.index = int.Parse(GUILayout.TextField(level.index.ToString()));
+		int.TryParse(GUILayout.TextField(level.index.ToString()), out level.index);
 		GUILayout.EndHorizontal();
 
 		GUILayout.BeginHorizontal();
@@ -266,15 +267,15 @@ public class EditorInterface : MonoBehaviour
 
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Score 1 star: ", GUILayout.Width(100));
-		level.scoreOneStar = int.Parse(GUILayout.TextField(level.scoreOneStar.ToString()));
+		int.TryParse(GUILayout.TextField(level.scoreOneStar.ToString()), out level.scoreOneStar);
 		GUILayout.EndHorizontal();
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Score 2 star: ", GUILayout.Width(100));
-		level.scoreTwoStar = int.Parse(GUILayout.TextField(level.scoreTwoStar.ToString()));
+		int.TryParse(GUILayout.TextField(level.scoreTwoStar.ToString()), out level.scoreTwoStar);
 		GUILayout.EndHorizontal();
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Score 3 star: ", GUILayout.Width(100));
-		level.scoreThreeStar = int.Parse(GUILayout.TextField(level.scoreThreeStar.ToString()));
+		int.TryParse(GUILayout.TextField(level.scoreThreeStar.ToString()), out level.scoreThreeStar);
 		GUILayout.EndHorizontal();
 		GUILayout.Space(10);
 
@@ -354,7 +355,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Steps limit: ", GUILayout.Width(100));
-		stepsRule.stepsLimit = int.Parse(GUILayout.TextField(stepsRule.stepsLimit.ToString()));
+		int.TryParse(GUILayout.TextField(stepsRule.stepsLimit.ToString()), out stepsRule.stepsLimit);
 		GUILayout.EndHorizontal();
 
 		GUILayout.Label("Add chips:");
@@ -371,7 +372,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Chips count: ", GUILayout.Width(100));
-		chipsRemoveTask.chipsLimit = int.Parse(GUILayout.TextField(chipsRemoveTask.chipsLimit.ToString()));
+		int.TryParse(GUILayout.TextField(chipsRemoveTask.chipsLimit.ToString()), out chipsRemoveTask.chipsLimit);
 		GUILayout.EndHorizontal();
 	}
 
@@ -379,12 +380,12 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Word limit: ", GUILayout.Width(100));
-		wordsCollectTask.wordLimit = int.Parse(GUILayout.TextField(wordsCollectTask.wordLimit.ToString()));
+		int.TryParse(GUILayout.TextField(wordsCollectTask.wordLimit.ToString()), out wordsCollectTask.wordLimit);
 		GUILayout.EndHorizontal();
 
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Letters count: ", GUILayout.Width(100));
-		wordsCollectTask.lettersCount = int.Parse(GUILayout.TextField(wordsCollectTask.lettersCount.ToString()));
+		int.TryParse(GUILayout.TextField(wordsCollectTask.lettersCount.ToString()), out wordsCollectTask.lettersCount);
 		GUILayout.EndHorizontal();
 	}
 
@@ -392,7 +393,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Anchor limit: ", GUILayout.Width(100));
-		anchorDownTask.anchorLimit = int.Parse(GUILayout.TextField(anchorDownTask.anchorLimit.ToString()));
+		int.TryParse(GUILayout.TextField(anchorDownTask.anchorLimit.ToString()), out anchorDownTask.anchorLimit);
 		GUILayout.EndHorizontal();
 	}
 
@@ -430,7 +431,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Steps limit: ", GUILayout.Width(100));
-		stepsMakeTask.stepsLimit = int.Parse(GUILayout.TextField(stepsMakeTask.stepsLimit.ToString()));
+		int.TryParse(GUILayout.TextField(stepsMakeTask.stepsLimit.ToString()), out stepsMakeTask.stepsLimit);
 		GUILayout.EndHorizontal();
 	}
 
@@ -438,7 +439,7 @@ public class EditorInterface : MonoBehaviour
 	{
 		GUILayout.BeginHorizontal();
 		GUILayout.Label("Parasites limit: ", GUILayout.Width(100));
-		parasitesRemoveTask.parasiteLimit = int.Parse(GUILayout.TextField(parasitesRemoveTask.parasiteLimit.ToString()));
+		int.TryParse(GUILayout.TextField(parasitesRemoveTask.parasiteLimit.ToString()), out parasitesRemoveTask.parasiteLimit);
 		GUILayout.EndHorizontal();
 	}
 

@@ -37,12 +37,14 @@ public class CacheManager : MonoBehaviour
 		yield return www;
 
 		if (!string.IsNullOrEmpty (www.error)) {
+			www.Dispose ();
 			yield break;
 		}
 
 		if (callback != null) {
 			callback (www.texture);
 		}
+		www.Dispose ();
 	}
 
 	IEnumerator DownloadAndSave(string url, string path, Action<Texture2D> callback) {
@@ -51,6 +53,7 @@ public class CacheManager : MonoBehaviour
 		yield return www;
 
 		if (!string.IsNullOrEmpty (www.error)) {
+			www.Dispose ();
 			yield break;
 		}
 
@@ -59,7 +62,7 @@ public class CacheManager : MonoBehaviour
 		if (callback != null) {
 			callback (www.texture);
 		}
-
+		www.Dispose ();
 	}
 
 	private string GetFolderPath()

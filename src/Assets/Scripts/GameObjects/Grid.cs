@@ -291,7 +291,7 @@ public class Grid : MonoBehaviour
 		{
 			list.Add(new Pos2(Random.Range(0, 7), Random.Range(0, 7)));
 		}
-		list.Remove(pos);
+		list.RemoveAll(p => p == pos);
 		return list.Distinct().ToList();
 	}
 }

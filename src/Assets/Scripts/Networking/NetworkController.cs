@@ -108,6 +108,9 @@ public class NetworkController : MonoBehaviour
 
 			Hashtable responseHashtable = JSON.JsonDecode(request.downloadHandler.text) as Hashtable;
 
+			if (responseHashtable == null)
+				return;
+
 			int code = (int)responseHashtable["code"];
 			
 			if (code > 0)
@@ -156,6 +159,9 @@ public class NetworkController : MonoBehaviour
 
 			Hashtable responseHashtable = JSON.JsonDecode(request.downloadHandler.text) as Hashtable;
 
+			if (responseHashtable == null)
+				return;
+
 			int code = (int)responseHashtable["code"];
 			
 			if (code > 0)
@@ -195,10 +201,12 @@ public class NetworkController : MonoBehaviour
 				}
 				else
 				{
+					if (string.IsNullOrEmpty(Player.AccessToken))
+						Player.Coins += 15;
+
 					Player.AccessToken = (string)data["access_token"];
 					Player.Name =  (string)data["name"];
 					Player.PhotoUrl = (string)data["photo_url"];
-					Player.Coins += 15;
 
 					PlayerPrefs.Save();
 
@@ -379,6 +387,10 @@ public class NetworkController : MonoBehaviour
 			}
 
 			Hashtable responseHashtable = JSON.JsonDecode(request.downloadHandler.text) as Hashtable;
+
+			if (responseHashtable == null)
+				return;
+
 			int code_ = (int)responseHashtable["code"];
 
 			if (code_ > 0)

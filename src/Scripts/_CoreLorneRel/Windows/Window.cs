@@ -74,6 +74,7 @@ public abstract class Window : BaseMonoBehaviour {
         else {
             WindowManager.Instance.Remove(this);
         }
+        Destroy(renderTexture);
         renderTexture = null;
         animator.enabled = false;
         gameObject.SetActive(false);
