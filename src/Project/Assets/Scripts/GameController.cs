@@ -976,7 +976,7 @@ public class GameController : MonoBehaviour
                     if (findWord.Key.Length < 5)
                     {
                         var messageWindow = WindowManager.Instance.GetWindow<MessageWindow>();
-                        messageWindow.clickCancelButtonEvent += () => { messageWindow.Hide(true); UnselectBoost(); isInputAccess = true; findWord = default(KeyValuePair<string, List<Pos2>>); };
+                        messageWindow.clickCancelButtonEvent += () => { messageWindow.Hide(true); UnselectBoost(); isInputAccess = true; ClearFindWord(); };
                         messageWindow.clickOkButtonEvent += () => { messageWindow.Hide(true); StartCoroutine(InputEnd()); };
                         messageWindow.Show("Поиск слова", string.Format("Найдено слово из {0} букв, продолжить? Бустер будет использован", findWord.Key.Length), true);
                     }
