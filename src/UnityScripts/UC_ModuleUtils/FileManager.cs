@@ -39,7 +39,7 @@ public class FileManager
 		try
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			result = (T)((object)binaryFormatter.Deserialize(fileStream));
+			result = (T)binaryFormatter.Deserialize(fileStream);
 		}
 		catch (SerializationException)
 		{
@@ -59,7 +59,7 @@ public class FileManager
 		try
 		{
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
-			result = (T)((object)binaryFormatter.Deserialize(memoryStream));
+			result = (T)binaryFormatter.Deserialize(memoryStream);
 		}
 		catch (SerializationException)
 		{

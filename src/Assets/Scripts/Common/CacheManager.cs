@@ -77,7 +77,7 @@ public class CacheManager : MonoBehaviour
 	private string Hash(string s)
 	{
 		MD5 md5 = MD5.Create ();
-		byte[] bytes = ((HashAlgorithm)md5).ComputeHash (Encoding.Default.GetBytes (s));
+		byte[] bytes = md5.ComputeHash (Encoding.Default.GetBytes (s));
 		StringBuilder sb = new StringBuilder ();
 		for (int i = 0; i < bytes.Length; i++) {
 			sb.Append (bytes [i].ToString ("x2"));

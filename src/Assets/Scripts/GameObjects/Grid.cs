@@ -29,8 +29,8 @@ public class Grid : MonoBehaviour
 		{
 			for (int j = 0; j < 8; j++)
 			{
-				position.x = (float)(i + 1) * 64f - 32f + 2f * (float)i;
-				position.y = (float)(j + 1) * 64f - 32f + 2f * (float)j;
+				position.x = (i + 1) * 64f - 32f + 2f * i;
+				position.y = (j + 1) * 64f - 32f + 2f * j;
 				position.z = 0f;
 				Cell cell = new GameObject("Cell " + i + "-" + j).AddComponent<Cell>();
 				cell.transform.parent = base.transform;
@@ -40,7 +40,7 @@ public class Grid : MonoBehaviour
 		}
 		for (int k = 0; k < 7; k++)
 		{
-			position.x = (float)(k + 1) * 64f - 32f + 2f * (float)k;
+			position.x = (k + 1) * 64f - 32f + 2f * k;
 			position.y = 600f;
 			position.z = 0f;
 			respawnPositions[k] = position;
