@@ -42,8 +42,8 @@ public class UiSpinnerButton : MonoBehaviour {
 
 		while(true) {
 			if(Player.Tickets <= 0) {
-				if(DateTime.UtcNow.Ticks < (Player.LastDateTickets + 864000000000L)) {
-					TimeSpan timeSpan = new TimeSpan((Player.LastDateTickets + 864000000000L) - DateTime.UtcNow.Ticks);
+				if(DateTime.UtcNow.Ticks < (Player.LastDateTickets + Config.TICKETS_DELTA_TIME)) {
+					TimeSpan timeSpan = new TimeSpan((Player.LastDateTickets + Config.TICKETS_DELTA_TIME) - DateTime.UtcNow.Ticks);
 					if(timeSpan.Hours > 0) {
 						timerText.text = string.Format("{0}ч {1}м", timeSpan.Hours, timeSpan.Minutes);
 					} else {

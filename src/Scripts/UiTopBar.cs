@@ -110,18 +110,18 @@ public class UiTopBar : BaseMonoBehaviour {
 					Player.AddEnergy(3 - Player.Energy);
 					uiEnergy.SetEnergy(Player.Energy, false);
 				}
-			} else if(Player.IsEnergyInfinity == false && Player.Energy < 3) {
+			} else if(Player.IsEnergyInfinity == false && Player.Energy < Config.ENERGY_MAX) {
 				if(DateTime.UtcNow.Ticks < Player.LastDateEnergy)
 					Player.LastDateEnergy = DateTime.UtcNow.Ticks;
 				long deltaTime = DateTime.UtcNow.Ticks - Player.LastDateEnergy;
-				if(deltaTime >= 9000000000L) {
-					int energy = (int)(deltaTime / 9000000000L);
-					if(energy + Player.Energy > 3)
-						energy = 3 - Player.Energy;
+				if(deltaTime >= Config.ENERGY_DELTA_TIME) {
+					int energy = (int)(deltaTime / Config.ENERGY_DELTA_TIME);
+					if(energy + Player.Energy > Config.ENERGY_MAX)
+						energy = Config.ENERGY_MAX - Player.Energy;
 					Player.AddEnergy(energy);
 					uiEnergy.SetEnergy(Player.Energy);
 				} else {
-					DateTime dateTime = new DateTime(9000000000L - deltaTime);
+					DateTime dateTime = new DateTime(Config.ENERGY_DELTA_TIME - deltaTime);
 					uiEnergy.SetTimer(dateTime.ToString("mm:ss"));
 				}
 			}

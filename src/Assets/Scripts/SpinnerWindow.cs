@@ -143,9 +143,9 @@ public class SpinnerWindow : Window
     {
         AudioManager.Instance.PlaySound(Config.SOUND_CLICK_1);
 
-        if (Player.Coins >= 20)
+        if (Player.Coins >= Config.COINS_ADD_TICKETS)
         {
-            Player.Coins -= 20;
+            Player.Coins -= Config.COINS_ADD_TICKETS;
             WindowManager.Instance.GetTopBar().SetCoins(Player.Coins, true);
             StartSpinner();
         }

@@ -341,19 +341,19 @@ public class GameInterface : InterfaceController
 		};
 		stepsWindow.clickOkButtonEvent += delegate
 		{
-			if (Player.Coins >= 15 * continueDegree)
+			if (Player.Coins >= Config.COINS_ENDED_STEPS * continueDegree)
 			{
 				Analytics.CustomEvent("level", new Dictionary<string, object>
 				{
 					{ "levelId", "level_" + LevelManager.CurrLevelIndex },
 					{ "action", "continue" }
 				});
-				Player.Coins -= 15 * continueDegree;
+				Player.Coins -= Config.COINS_ENDED_STEPS * continueDegree;
 				WindowManager.Instance.GetTopBar().SetCoins(Player.Coins, true);
 				WindowManager.Instance.GetTopBar().Hide(true);
 				stepsWindow.Hide(true);
 				continueDegree++;
-				gameController.ContinueAddSteps(2);
+				gameController.ContinueAddSteps(Config.ADD_ENDED_STEPS);
 			}
 			else
 			{
@@ -366,7 +366,7 @@ public class GameInterface : InterfaceController
 				shopWindow.Show(true);
 			}
 		};
-		stepsWindow.Show(2, 15 * continueDegree, true);
+		stepsWindow.Show(Config.ADD_ENDED_STEPS, Config.COINS_ENDED_STEPS * continueDegree, true);
 	}
 
 	public void ShowRowsWindow()
@@ -382,19 +382,19 @@ public class GameInterface : InterfaceController
 		};
 		rowsWindow.clickOkButtonEvent += delegate
 		{
-			if (Player.Coins >= 15 * continueDegree)
+			if (Player.Coins >= Config.COINS_ENDED_ROWS * continueDegree)
 			{
 				Analytics.CustomEvent("level", new Dictionary<string, object>
 				{
 					{ "levelId", "level_" + LevelManager.CurrLevelIndex },
 					{ "action", "continue" }
 				});
-				Player.Coins -= 15 * continueDegree;
+				Player.Coins -= Config.COINS_ENDED_ROWS * continueDegree;
 				WindowManager.Instance.GetTopBar().SetCoins(Player.Coins, true);
 				WindowManager.Instance.GetTopBar().Hide(true);
 				rowsWindow.Hide(true);
 				continueDegree++;
-				gameController.ContinueRemoveRows(2);
+				gameController.ContinueRemoveRows(Config.REMOVE_ENDED_ROWS);
 			}
 			else
 			{
@@ -407,7 +407,7 @@ public class GameInterface : InterfaceController
 				shopWindow.Show(true);
 			}
 		};
-		rowsWindow.Show(2, 15 * continueDegree, true);
+		rowsWindow.Show(Config.REMOVE_ENDED_ROWS, Config.COINS_ENDED_ROWS * continueDegree, true);
 	}
 
 	public void ShowHiddenPanel(string word)

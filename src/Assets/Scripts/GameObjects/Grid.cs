@@ -12,25 +12,25 @@ public class Grid : MonoBehaviour
 
 	public const float SEPARATOR = 2f;
 
-	private ChipObject[,] chipObjects = new ChipObject[7, 8];
+	private ChipObject[,] chipObjects = new ChipObject[COL_COUNT, ROW_COUNT + SPAWN_COUNT];
 
-	private Cell[,] cells = new Cell[7, 8];
+	private Cell[,] cells = new Cell[COL_COUNT, ROW_COUNT + SPAWN_COUNT];
 
-	private Vector3[] respawnPositions = new Vector3[7];
+	private Vector3[] respawnPositions = new Vector3[COL_COUNT];
 
-	private int[] bufferContains = new int[7];
+	private int[] bufferContains = new int[COL_COUNT];
 
 	private bool isSelectCells = true;
 
 	private void Awake()
 	{
 		Vector3 position = Vector3.zero;
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < COL_COUNT; i++)
 		{
-			for (int j = 0; j < 8; j++)
+			for (int j = 0; j < ROW_COUNT + SPAWN_COUNT; j++)
 			{
-				position.x = (i + 1) * 64f - 32f + 2f * i;
-				position.y = (j + 1) * 64f - 32f + 2f * j;
+				position.x = (i + 1) * 64f - 32f + SEPARATOR * i;
+				position.y = (j + 1) * 64f - 32f + SEPARATOR * j;
 				position.z = 0f;
 				Cell cell = new GameObject("Cell " + i + "-" + j).AddComponent<Cell>();
 				cell.transform.parent = base.transform;
@@ -38,13 +38,13 @@ public class Grid : MonoBehaviour
 				cells[i, j] = cell;
 			}
 		}
-		for (int k = 0; k < 7; k++)
+		for (int k = 0; k < COL_COUNT; k++)
 		{
-			position.x = (k + 1) * 64f - 32f + 2f * k;
+			position.x = (k + 1) * 64f - 32f + SEPARATOR * k;
 			position.y = 600f;
 			position.z = 0f;
 			respawnPositions[k] = position;
-			cells[k, 7].gameObject.SetActive(false);
+			cells[k, ROW_COUNT].gameObject.SetActive(false);
 		}
 		UnSelectCells();
 	}
@@ -53,9 +53,9 @@ public class Grid : MonoBehaviour
 	{
 		if (!isSelectCells)
 		{
-			for (int i = 0; i < 7; i++)
+			for (int i = 0; i < COL_COUNT; i++)
 			{
-				for (int j = 0; j < 8; j++)
+				for (int j = 0; j < ROW_COUNT + SPAWN_COUNT; j++)
 				{
 					cells[i, j].Select();
 				}
@@ -68,9 +68,9 @@ public class Grid : MonoBehaviour
 	{
 		if (isSelectCells)
 		{
-			for (int i = 0; i < 7; i++)
+			for (int i = 0; i < COL_COUNT; i++)
 			{
-				for (int j = 0; j < 8; j++)
+				for (int j = 0; j < ROW_COUNT + SPAWN_COUNT; j++)
 				{
 					cells[i, j].UnSelect();
 				}
@@ -126,9 +126,9 @@ public class Grid : MonoBehaviour
 
 	public void DestroyChipObjects()
 	{
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < COL_COUNT; i++)
 		{
-			for (int j = 0; j < 8; j++)
+			for (int j = 0; j < ROW_COUNT + SPAWN_COUNT; j++)
 			{
 				DestroyChipObject(i, j);
 			}
@@ -177,7 +177,7 @@ public class Grid : MonoBehaviour
 
 	public void ClearBufferContains()
 	{
-		bufferContains = new int[7];
+		bufferContains = new int[COL_COUNT];
 	}
 
 	public bool IsBeside(Pos2 pos1, Pos2 pos2)
@@ -205,21 +205,21 @@ public class Grid : MonoBehaviour
 		Pos2 item = pos;
 		item.x++;
 		item.y++;
-		if (item.x < 7 && item.y < 7)
+		if (item.x < COL_COUNT && item.y < ROW_COUNT)
 		{
 			list.Add(item);
 		}
 		item = pos;
 		item.x++;
 		item.y--;
-		if (item.x < 7 && item.y >= 0)
+		if (item.x < COL_COUNT && item.y >= 0)
 		{
 			list.Add(item);
 		}
 		item = pos;
 		item.x--;
 		item.y++;
-		if (item.x >= 0 && item.y < 7)
+		if (item.x >= 0 && item.y < ROW_COUNT)
 		{
 			list.Add(item);
 		}
@@ -248,7 +248,7 @@ public class Grid : MonoBehaviour
 		List<Pos2> list = new List<Pos2>();
 		Pos2 item = pos;
 		item.x++;
-		if (item.x < 7)
+		if (item.x < COL_COUNT)
 		{
 			list.Add(item);
 		}
@@ -260,7 +260,7 @@ public class Grid : MonoBehaviour
 		}
 		item = pos;
 		item.y++;
-		if (item.y < 7)
+		if (item.y < ROW_COUNT)
 		{
 			list.Add(item);
 		}
@@ -276,7 +276,7 @@ public class Grid : MonoBehaviour
 	public List<Pos2> GetPosRow(Pos2 pos)
 	{
 		List<Pos2> list = new List<Pos2>();
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < COL_COUNT; i++)
 		{
 			list.Add(new Pos2(i, pos.y));
 		}
@@ -289,7 +289,7 @@ public class Grid : MonoBehaviour
 		List<Pos2> list = new List<Pos2>();
 		for (int i = 0; i < 10; i++)
 		{
-			list.Add(new Pos2(Random.Range(0, 7), Random.Range(0, 7)));
+			list.Add(new Pos2(Random.Range(0, COL_COUNT), Random.Range(0, ROW_COUNT)));
 		}
 		list.RemoveAll(p => p == pos);
 		return list.Distinct().ToList();

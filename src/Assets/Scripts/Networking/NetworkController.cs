@@ -179,7 +179,7 @@ public class NetworkController : MonoBehaviour
 
 				if (LevelManager.GetLevelIsOpen(2))
 				{
-					Player.Coins += 15;
+					Player.Coins += Config.COINS_SOCIAL_LOGIN;
 				}
 
 				if (callback != null)
@@ -202,7 +202,7 @@ public class NetworkController : MonoBehaviour
 				else
 				{
 					if (string.IsNullOrEmpty(Player.AccessToken))
-						Player.Coins += 15;
+						Player.Coins += Config.COINS_SOCIAL_LOGIN;
 
 					Player.AccessToken = (string)data["access_token"];
 					Player.Name =  (string)data["name"];
@@ -223,7 +223,7 @@ public class NetworkController : MonoBehaviour
 	{
 		ArrayList levelUploads = new ArrayList();
 
-		for (int i = 1; i <= 84; i++)
+		for (int i = 1; i <= LevelManager.LEVEL_COUNT; i++)
 		{
 			if(LevelManager.GetLevelIsOpen(i) && !LevelManager.GetLevelIsSync(i))
 			{

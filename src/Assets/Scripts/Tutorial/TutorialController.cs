@@ -131,7 +131,7 @@ public class TutorialController : MonoBehaviour
                 gameController.Pause();
                 yield return new WaitForSeconds(2);
 
-                gameController.FillGrid(new ChipBase[7, 7] 
+                gameController.FillGrid(new ChipBase[Grid.COL_COUNT, Grid.ROW_COUNT] 
                     {
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new LetterChipBase() { letterId = 17 }, new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },
@@ -160,7 +160,7 @@ public class TutorialController : MonoBehaviour
                 gameController.Pause();
                 yield return new WaitForSeconds(2);
 
-                gameController.FillGrid(new ChipBase[7, 7] 
+                gameController.FillGrid(new ChipBase[Grid.COL_COUNT, Grid.ROW_COUNT] 
                     {
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },
@@ -198,7 +198,7 @@ public class TutorialController : MonoBehaviour
                     pointer.Hide();
                 }
 
-                gameController.FillGrid(new ChipBase[7, 7] 
+                gameController.FillGrid(new ChipBase[Grid.COL_COUNT, Grid.ROW_COUNT] 
                     {
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },
                         { new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase(), new FixedChipBase() },

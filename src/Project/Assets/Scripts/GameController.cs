@@ -54,7 +54,7 @@ public class GameController : MonoBehaviour
 
     private void Awake()
     {
-        chipPrefabs = new GameObject[6];
+        chipPrefabs = new GameObject[(int)E_ChipType.Count];
         for (int loop = 0; loop < chipPrefabs.Length; loop++)
         {
             chipPrefabs[loop] = Resources.Load<GameObject>("Chips/" + (E_ChipType)loop);
@@ -306,7 +306,7 @@ public class GameController : MonoBehaviour
 
                 interfaceController.SetSteps(stepsRule.stepsLimit - player.steps);
 
-                AddScore(25, grid.GetCenterPosition());
+                AddScore(Config.SCORE_ONE_STEP, grid.GetCenterPosition());
             }
 
             yield return new WaitForSeconds(1f);
@@ -1509,7 +1509,7 @@ public class GameController : MonoBehaviour
                     default:
                         yield return DeleteChip(posSelectedList[0], true);
 
-                        AddScore(1, chipObject.transform.position);
+                        AddScore(Config.SCORE_ONE_CHIP, chipObject.transform.position);
                         break;
 
                     case E_ChipType.Bonus:

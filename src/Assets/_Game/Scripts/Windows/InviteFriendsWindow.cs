@@ -59,7 +59,7 @@ public class InviteFriendsWindow : Window
 
 		Action inviteFriendOkEvent = () =>
 			{
-				Player.Coins += 5;
+				Player.Coins += Config.COINS_INVITE_FRIEND;
 				WindowManager.Instance.GetTopBar().SetCoins(Player.Coins, true);
 
 				for (int i = 0; i < friends.Count; i++)
