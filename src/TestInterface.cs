@@ -61,8 +61,8 @@ public class TestInterface : InterfaceController
 		
 		if (level.rule.RuleType == E_LevelRuleType.Steps)
 		{
-			StepsRule l = level.rule as StepsRule;
-			steps = l.stepsLimit;
+			StepsRule stepsRule = level.rule as StepsRule;
+			steps = stepsRule.stepsLimit;
 		}
 		else
 			steps = 0;
@@ -257,8 +257,8 @@ public class TestInterface : InterfaceController
 		switch (level.rule.RuleType)
 		{
 			case E_LevelRuleType.Steps:
-				StepsRule l = level.rule as StepsRule;
-				GUILayout.Label("Steps: " + steps + " / " + l.stepsLimit);
+				StepsRule stepsRule = level.rule as StepsRule;
+				GUILayout.Label("Steps: " + steps + " / " + stepsRule.stepsLimit);
 				break;
 			
 			case E_LevelRuleType.DeadLine:

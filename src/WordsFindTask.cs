@@ -16,15 +16,15 @@ public class WordsFindTask : LevelTask
 		if (isWordFinds == null || isWordFinds.Length != words.Length)
 			Reset();
 		
-		bool b = true;
+		bool isAllFound = true;
 		
 		for (int i = 0; i < words.Length; i++)
 		{
 			if (!isWordFinds[i])
-				b = false;
+				isAllFound = false;
 		}
 		
-		return b;
+		return isAllFound;
 	}
 	
 	public override void Reset()

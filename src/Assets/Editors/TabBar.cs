@@ -7,16 +7,16 @@ public class TabBar {
 
 	public event ChangeDelegate changeDelegate;
 	
-	public int List (string[] textList, int row)
+	public int List (string[] textList, int xCount)
 	{
-		return List(selectedItemIndex, textList, row);
+		return List(selectedItemIndex, textList, xCount);
 	}
 
-	public int List (int currIndex, string[] textList, int row)
+	public int List (int currIndex, string[] textList, int xCount)
 	{
 		selectedItemIndex = currIndex;
 		
-		int newIndex = GUILayout.SelectionGrid(selectedItemIndex, textList, row);
+		int newIndex = GUILayout.SelectionGrid(selectedItemIndex, textList, xCount);
 		if (newIndex != selectedItemIndex)
 			SetSelectedItemIndex(newIndex);
 		

@@ -227,12 +227,12 @@ public class NetworkController : MonoBehaviour
 		{
 			if(LevelManager.GetLevelIsOpen(i) && !LevelManager.GetLevelIsSync(i))
 			{
-				Hashtable ht = new Hashtable();
-				ht.Add("id", i);
-				ht.Add("stars", LevelManager.GetLevelStars(i));
-				ht.Add("score", LevelManager.GetLevelBestScore(i));
+				Hashtable levelHashtable = new Hashtable();
+				levelHashtable.Add("id", i);
+				levelHashtable.Add("stars", LevelManager.GetLevelStars(i));
+				levelHashtable.Add("score", LevelManager.GetLevelBestScore(i));
 				
-				levelUploads.Add(ht);
+				levelUploads.Add(levelHashtable);
 			}
 		}
 
@@ -391,9 +391,9 @@ public class NetworkController : MonoBehaviour
 			if (responseHashtable == null)
 				return;
 
-			int code_ = (int)responseHashtable["code"];
+			int responseCode = (int)responseHashtable["code"];
 
-			if (code_ > 0)
+			if (responseCode > 0)
 			{
 				errorWindow.clickCloseButtonEvent += () => errorWindow.Hide(true);
 				errorWindow.Show("Ошибка", "Промо-код недействителен или уже использован", false);

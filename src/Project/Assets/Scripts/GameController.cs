@@ -967,9 +967,9 @@ public class GameController : MonoBehaviour
 
                 if (findWord.Equals(default(KeyValuePair<string, List<Pos2>>)))
                 {
-                    var messageWindow1 = WindowManager.Instance.GetWindow<MessageWindow>();
-                    messageWindow1.clickOkButtonEvent += () => { UnselectBoost(); isInputAccess = true; messageWindow1.Hide(true); };
-                    messageWindow1.Show("Поиск слова", "Слово не найдено, бустер не использован", true);
+                    var messageWindow = WindowManager.Instance.GetWindow<MessageWindow>();
+                    messageWindow.clickOkButtonEvent += () => { UnselectBoost(); isInputAccess = true; messageWindow.Hide(true); };
+                    messageWindow.Show("Поиск слова", "Слово не найдено, бустер не использован", true);
                 }
                 else
                 {
@@ -1474,13 +1474,13 @@ public class GameController : MonoBehaviour
                 chipObject0.ChipStatus = E_ChipStatus.Normal;
                 chipObject1.ChipStatus = E_ChipStatus.Normal;
 
-                for (float loop = 0f; loop <= 1.0f; loop += 2 * Time.deltaTime)
+                for (float factor = 0f; factor <= 1.0f; factor += 2 * Time.deltaTime)
                 {
-                    Vector3 localPosition = Vector3.Slerp(grid.GetCellLocalPosition(posSelectedList[0]), grid.GetCellLocalPosition(posSelectedList[1]), loop);
+                    Vector3 localPosition = Vector3.Slerp(grid.GetCellLocalPosition(posSelectedList[0]), grid.GetCellLocalPosition(posSelectedList[1]), factor);
                     localPosition.z = -10;
                     chipObject0.transform.localPosition = localPosition;
 
-                    localPosition = Vector3.Slerp(grid.GetCellLocalPosition(posSelectedList[1]), grid.GetCellLocalPosition(posSelectedList[0]), loop);
+                    localPosition = Vector3.Slerp(grid.GetCellLocalPosition(posSelectedList[1]), grid.GetCellLocalPosition(posSelectedList[0]), factor);
                     localPosition.z = -20;
                     chipObject1.transform.localPosition = localPosition;
 
