@@ -52,6 +52,6 @@ public class WordsFindTask : LevelTask
 		else
 			value = "Найди слова\n";
 		
-		return value += string.Join(", ", list.ToArray()); 
+		return value + string.Join(", ", list.ToArray()); 
 	}
 }

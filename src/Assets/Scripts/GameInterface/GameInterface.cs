@@ -95,9 +95,7 @@ public class GameInterface : InterfaceController
 		uiScore.Restart(this.level.scoreOneStar, this.level.scoreTwoStar, this.level.scoreThreeStar);
 		uiSteps.Restart(this.level.rule);
 		HideCollectWord();
-		Camera main = Camera.main;
-		Color color = (bgSpriteRenderer.color = Config.COLOR_WHITESMOKE);
-		main.backgroundColor = color;
+		Camera.main.backgroundColor = bgSpriteRenderer.color = Config.COLOR_WHITESMOKE;
 		if (this.level.rule.RuleType == E_LevelRuleType.DeadLine)
 		{
 			lineSpriteRenderer.color = Config.COLOR_RED;

@@ -28,16 +28,15 @@ public class Line : BaseMonoBehaviour
 			return;
 		}
 		Vector3 previousPosition = circleItems[circleItems.Count - 2].transform.localPosition;
-		Vector3 end = position;
 		squareItem = TrashMan.spawn(squarePrefab);
 		squareItem.transform.parent = base.transform;
-		Vector3 middlePosition = Vector3.Lerp(previousPosition, end, 0.5f);
+		Vector3 middlePosition = Vector3.Lerp(previousPosition, position, 0.5f);
 		middlePosition.z = 1f;
 		squareItem.transform.localPosition = middlePosition;
-		Vector3 rhs = previousPosition - end;
+		Vector3 rhs = previousPosition - position;
 		squareItem.transform.Rotate(0f, 0f, (Vector3.Cross(Vector3.right, rhs).z < 0f) ? (0f - Vector3.Angle(Vector3.right, rhs)) : Vector3.Angle(Vector3.right, rhs));
 		rhs = squareItem.transform.localScale;
-		rhs.x = Vector3.Distance(previousPosition, end);
+		rhs.x = Vector3.Distance(previousPosition, position);
 		squareItem.transform.localScale = rhs;
 		squareItems.Add(squareItem);
 	}
