@@ -61,7 +61,7 @@ public class MetaTests : GameTest
 		Assert.Equal(1, Player.Id);
 	}
 
-	// Issue 6: VK user 2 wins level 3 and logs out; VK user 1 sees the friend on the map, in the level window and the
+	// VK user 2 wins level 3 and logs out; VK user 1 sees the friend on the map, in the level window and the
 	// invite window, invites them; user 2 signs in again and gets the level back from the server.
 	[Fact]
 	public void WonLevelsFriendsAndInvitesGoThroughTheServer()
